@@ -91,6 +91,72 @@ namespace Agilent.MassSpectrometry
         }
 
         /// <summary>
+        /// Writes each peak's charge, and its isotope cluster from 1 to pkCl when given; 0 where none.
+        /// Deisotoping keeps each cluster's first peak and the lone peaks. Returns the peaks kept.
+        /// </summary>
+        public int AssignChargeStates(
+            int[] pkId,
+            double[] pkMz,
+            double[] pkHt,
+            int[] pkCs,
+            int[] pkCl)
+        {
+            int count = pkMz.Length;
+            int[] cluster = pkCl ?? new int[count];
+            int clusters = 0;
+            Array.Clear(pkCs);
+            Array.Clear(cluster);
+            for (int i = 0; i < count; ++i)
+            {
+                for (int z = m_maxZ; z >= m_minZ && cluster[i] == 0; --z)
+                {
+                    double lambda = pkMz[i] * z * (m_averagineModel ? 0.00054 : 0.00065);
+                    for (int n = 1, last = i, j = i + 1; j < count; ++j)
+                    {
+                        double mz = pkMz[last] + 1.00336 / z;
+                        double tolerance = m_accuracyC0 + m_accuracyC1 * mz;
+                        double ratio = pkHt[j] / pkHt[last] * n / lambda;
+                        if (pkMz[j] > mz + tolerance)
+                        {
+                            break;
+                        }
+                        if (cluster[j] == 0 && pkMz[j] >= mz - tolerance
+                            && (m_unbiasedModel || (ratio >= 1.0 / 3 && ratio <= 3)))
+                        {
+                            if (cluster[i] == 0)
+                            {
+                                cluster[i] = ++clusters;
+                                pkCs[i] = z;
+                            }
+                            cluster[j] = clusters;
+                            pkCs[j] = z;
+                            last = j;
+                            ++n;
+                        }
+                    }
+                }
+            }
+            if (!m_doDeisotope)
+            {
+                return count;
+            }
+            int kept = 0;
+            for (int i = 0, seen = 0; i < count; ++i)
+            {
+                if (cluster[i] == 0 || cluster[i] > seen)
+                {
+                    seen = Math.Max(seen, cluster[i]);
+                    pkId[kept] = pkId[i];
+                    pkMz[kept] = pkMz[i];
+                    pkHt[kept] = pkHt[i];
+                    pkCs[kept] = pkCs[i];
+                    cluster[kept++] = cluster[i];
+                }
+            }
+            return kept;
+        }
+
+        /// <summary>
         /// Empty here. Overrides can release resources, and Dispose calls this with disposing set
         /// to true.
         /// </summary>
